@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public struct BoulderState 
+{
+  public int x, y;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public struct CellVersion {
+  public GameCell cell;
+  public CellState state;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public struct DoorState
+{
+  public bool open;
+}

@@ -1,0 +1,4 @@
+public interface IPassable
+{
+	bool IsPassable(ItemType forWhom, Field field, GameCell cell);
+}

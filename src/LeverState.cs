@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public struct LeverState
+{
+  public bool isPulled;
+}

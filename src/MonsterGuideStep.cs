@@ -1,0 +1,8 @@
+using System;
+
+
+[Serializable] 
+public struct MonsterGuideStep
+{
+  public int x, y, repeat;
+}
