@@ -394,6 +394,38 @@ public class Field : MonoBehaviour
         SetCellTracked(x, y, state);
     }
 
+    public bool MovePlayerTo(Player player, int x, int y)
+    {
+        if (!CellExists(x, y) || cells[x, y].Type[0] == ItemType.ExitConditional && DiggablesLeft > 0)
+        {
+            return false;
+        }
+        ItemType forWhom = player.RightHand.HasValue ? player.RightHand.Value.targetType : ItemType.None;
+        if (!IsCellPassable(forWhom, x, y))
+        {
+            return false;
+        }
+        if (!IsCellPassable(ItemType.None, x, y))
+        {
+            player.FutureUseItem();
+        }
+        GameObject content = cells[x, y].Content[0];
+        if (content != null && content.GetComponent<Pickup>() != null)
+        {
+            player.FutureRightHand(content.GetComponent<Pickup>().item);
+        }
+
+        SetPassedTracked(x, y, true);
+        player.CommitStepTo(x, y);
+        if (cells[x, y].Type[0] == ItemType.Beer)
+        {
+            player.BoostHealth(1);
+        }
+        NotifyListenersAboutStep();
+        CommitStep();
+        return true;
+    }
+
     public void CommitStep()
     {
         history.Push(currentStepHistory);

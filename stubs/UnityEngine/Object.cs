@@ -40,7 +40,7 @@ namespace UnityEngine
       return copy;
     }
 
-    public static void Destroy(Object obj) { Owner(obj).Remove(); }
+    public static void Destroy(Object obj) { if (obj) { Owner(obj).Remove(); } }
     public static void DestroyImmediate(Object obj) { Destroy(obj); }
     public static void DestroyObject(Object obj) { Destroy(obj); }
     public static void DontDestroyOnLoad(Object obj) { Owner(obj).kept = true; }

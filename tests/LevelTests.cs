@@ -1,0 +1,105 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests
+{
+  // A new run of the game, started from the menu, and the lines typed in level 1; the last screen
+  static string Play(params string[] lines)
+  {
+    Host.Start();
+    string screen = Host.Type("start");
+    foreach (string line in lines) { screen = Host.Type(line); }
+    return screen;
+  }
+
+  static Player Player { get { return GameManager.Instance.player; } }
+
+  [Fact]
+  public void LevelLoadsItsCellsBordersAndDiggables()
+  {
+    string screen = Play();
+    Assert.Contains("#########\n#@VSSR.E#\n####P.B##\n   ##### \n", screen);
+    Assert.Contains("diggables left 3", screen);
+  }
+
+  [Fact]
+  public void SandNeedsAShovelAndRockAPickaxe()
+  {
+    Assert.Contains("#,v@SR.E#", Play("right", "right"));
+    Assert.Equal(1, Player.RightHand.Value.usesLeft);
+    Host.Type("right");
+    Assert.Null(Player.RightHand);
+    Assert.Contains("#,vs@R.E#", Host.Type("right"));
+    Host.Type("down");
+    Host.Type("right");
+    Assert.Contains("#,vss@.E#", Host.Type("up"));
+    Assert.Contains("#,vss@.E#", Host.Type("left"));
+  }
+
+  [Fact]
+  public void ItemsGoToTheHandAndBeerRaisesHealth()
+  {
+    string screen = Play("right");
+    Assert.Contains("beside him: IconShovel", screen);
+    Assert.Contains("Hand: Shovel x2", screen);
+    Assert.Contains("health 2/2", Play("right", "right", "right", "down", "right", "right"));
+  }
+
+  [Fact]
+  public void UndoAndResetTakeStepsBackWhole()
+  {
+    string atPickaxe = Play("right", "right", "right", "down");
+    string beforeBeer = Host.Type("right");
+    int trail = UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.gameObject.name.StartsWith("Trail"));
+    Host.Type("right");
+    Assert.Equal(beforeBeer, Host.Type("undo"));
+    Assert.Equal(trail, UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.gameObject.name.StartsWith("Trail")));
+    Assert.Equal(atPickaxe, Host.Type("left"));
+    Assert.Contains("#@VSSR.E#\n####P.B##\n", Host.Type("reset"));
+    Assert.False(Player.CanUndo());
+  }
+
+  [Fact]
+  public void ExitsLoadTheSavedNextLevelThenTheMenu()
+  {
+    PlayerPrefs.DeleteAll();
+    Play("right", "right", "right", "down", "right", "right", "up", "right");
+    Assert.Equal(2, Application.loadedLevel);
+    Assert.Equal(2, SaveLoad.Load());
+    Host.Type("right");
+    Host.Type("right");
+    Assert.Contains("#,,@C#", Host.Type("right"));
+    Host.Type("down");
+    Host.Type("right");
+    Host.Type("up");
+    Assert.Equal(0, Application.loadedLevel);
+    Host.Start();
+    Host.Type("continue");
+    Assert.Equal(2, Application.loadedLevel);
+  }
+
+  [Fact]
+  public void LevelOneShowsTheIntro()
+  {
+    Assert.Contains("Intro: " + string.Join("\n", Texts.intro) + "\n", Play());
+  }
+
+  [Fact]
+  public void EditorCallsEmptyALayerResizeAndTellFreeSpace()
+  {
+    Play();
+    Field field = GameManager.Instance.field;
+    GameCell cell = field.GetCell(1, 1);
+    GameObject shovel = cell.Content[0];
+    cell.EditorSet(0, ItemType.None, null);
+    Assert.Null(cell.Content[0]);
+    Assert.True(shovel == null);
+    Assert.True(field.IsFree(6, 1, 1, 0));
+    Assert.False(field.IsFree(2, 1, 0, -1));
+    field.Resize(2, 2);
+    Assert.False(field.CellExists(2, 1));
+    Assert.True(field.CellExists(1, 1));
+    Assert.Null(field.transform.Find("Cell_02_01"));
+  }
+}
