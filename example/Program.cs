@@ -21,7 +21,8 @@ public static class Host
   static readonly string[][] levels =
   {
     new[] { "@VSSR.E", "   P.B " },
-    new[] { "@.VC", "  S." },
+    new[] { "   U    F", "@B..W.ME.", "...     ." },
+    new[] { "@O.    ", " LGKDVC", "     S." },
   };
   const string symbols = ".ERSMVPWCBUFLGKDO";
 
@@ -84,6 +85,13 @@ public static class Host
     Tool(ItemType.Pickaxe, 1, ItemType.Rock);
     Tool(ItemType.Sword, 1, ItemType.Monster);
     Tool(ItemType.Key, 1, ItemType.Door);
+    Load("MonsterUpDown").AddComponent<Monster>().guide = UpDown(1);
+    Load("MonsterUpDownFull").AddComponent<Monster>().guide = UpDown(2);
+    Load("Monster").AddComponent<Monster>();
+    Load("Boulder").AddComponent<Boulder>();
+    Load("Lever").AddComponent<Lever>();
+    Load("Gate").AddComponent<Door>().isGate = true;
+    Load("Door").AddComponent<Door>();
   }
 
   // A prefab with blank placeholder art
@@ -96,6 +104,11 @@ public static class Host
   }
 
   static GameObject Load(string name) { return Resources.Load<GameObject>(name); }
+
+  static MonsterGuideStep[] UpDown(int repeat)
+  {
+    return new[] { new MonsterGuideStep { y = -1, repeat = repeat }, new MonsterGuideStep { y = 1, repeat = repeat } };
+  }
 
   static void Tool(ItemType type, int uses, ItemType target)
   {

@@ -367,12 +367,14 @@ public class Field : MonoBehaviour
         cells[x1, y1].state.content[layer].transform.parent = cells[x2, y2].transform;
         CellState stateNew = cells[x2, y2].state;
         stateNew.content = (GameObject[])stateNew.content.Clone();
+        stateNew.type = (ItemType[])stateNew.type.Clone();
         stateNew.content[layer] = cells[x1, y1].state.content[layer];
         stateNew.type[layer] = cells[x1, y1].state.type[layer];
         SetCellTracked(x2, y2, stateNew);
 
         CellState statePrev = cells[x1, y1].state;
         statePrev.content = (GameObject[])statePrev.content.Clone();
+        statePrev.type = (ItemType[])statePrev.type.Clone();
         statePrev.content[layer] = null;
         statePrev.type[layer] = ItemType.None;
         SetCellTracked(x1, y1, statePrev);
@@ -399,6 +401,12 @@ public class Field : MonoBehaviour
         if (!CellExists(x, y) || cells[x, y].Type[0] == ItemType.ExitConditional && DiggablesLeft > 0)
         {
             return false;
+        }
+        int pushX = 2 * x - player.X;
+        int pushY = 2 * y - player.Y;
+        if (cells[x, y].IsContentOf<Boulder>() && CellExists(pushX, pushY) && IsCellPassable(ItemType.Boulder, pushX, pushY))
+        {
+            MoveContentTracked(1, x, y, pushX, pushY);
         }
         ItemType forWhom = player.RightHand.HasValue ? player.RightHand.Value.targetType : ItemType.None;
         if (!IsCellPassable(forWhom, x, y))

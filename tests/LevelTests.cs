@@ -4,21 +4,26 @@ using Xunit;
 
 public class LevelTests
 {
-  // A new run of the game, started from the menu, and the lines typed in level 1; the last screen
-  static string Play(params string[] lines)
+  // A new run of the game that starts the level from the menu, and the lines typed there; the last screen
+  public static string Play(int level, params string[] lines)
   {
     Host.Start();
-    string screen = Host.Type("start");
+    if (level > 1)
+    {
+      SaveLoad.Save(level);
+      Host.Start();
+    }
+    string screen = Host.Type(level > 1 ? "continue" : "start");
     foreach (string line in lines) { screen = Host.Type(line); }
     return screen;
   }
 
-  static Player Player { get { return GameManager.Instance.player; } }
+  public static Player Player { get { return GameManager.Instance.player; } }
 
   [Fact]
   public void LevelLoadsItsCellsBordersAndDiggables()
   {
-    string screen = Play();
+    string screen = Play(1);
     Assert.Contains("#########\n#@VSSR.E#\n####P.B##\n   ##### \n", screen);
     Assert.Contains("diggables left 3", screen);
   }
@@ -26,7 +31,7 @@ public class LevelTests
   [Fact]
   public void SandNeedsAShovelAndRockAPickaxe()
   {
-    Assert.Contains("#,v@SR.E#", Play("right", "right"));
+    Assert.Contains("#,v@SR.E#", Play(1, "right", "right"));
     Assert.Equal(1, Player.RightHand.Value.usesLeft);
     Host.Type("right");
     Assert.Null(Player.RightHand);
@@ -40,16 +45,16 @@ public class LevelTests
   [Fact]
   public void ItemsGoToTheHandAndBeerRaisesHealth()
   {
-    string screen = Play("right");
+    string screen = Play(1, "right");
     Assert.Contains("beside him: IconShovel", screen);
     Assert.Contains("Hand: Shovel x2", screen);
-    Assert.Contains("health 2/2", Play("right", "right", "right", "down", "right", "right"));
+    Assert.Contains("health 2/2", Play(1, "right", "right", "right", "down", "right", "right"));
   }
 
   [Fact]
   public void UndoAndResetTakeStepsBackWhole()
   {
-    string atPickaxe = Play("right", "right", "right", "down");
+    string atPickaxe = Play(1, "right", "right", "right", "down");
     string beforeBeer = Host.Type("right");
     int trail = UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.gameObject.name.StartsWith("Trail"));
     Host.Type("right");
@@ -64,31 +69,27 @@ public class LevelTests
   public void ExitsLoadTheSavedNextLevelThenTheMenu()
   {
     PlayerPrefs.DeleteAll();
-    Play("right", "right", "right", "down", "right", "right", "up", "right");
+    Play(1, "right", "right", "right", "down", "right", "right", "up", "right");
     Assert.Equal(2, Application.loadedLevel);
     Assert.Equal(2, SaveLoad.Load());
-    Host.Type("right");
-    Host.Type("right");
-    Assert.Contains("#,,@C#", Host.Type("right"));
+    Play(3, "right", "down", "right", "right", "right", "right");
+    Assert.Contains("##l,kd@C#", Host.Type("right"));
     Host.Type("down");
     Host.Type("right");
     Host.Type("up");
     Assert.Equal(0, Application.loadedLevel);
-    Host.Start();
-    Host.Type("continue");
-    Assert.Equal(2, Application.loadedLevel);
   }
 
   [Fact]
   public void LevelOneShowsTheIntro()
   {
-    Assert.Contains("Intro: " + string.Join("\n", Texts.intro) + "\n", Play());
+    Assert.Contains("Intro: " + string.Join("\n", Texts.intro) + "\n", Play(1));
   }
 
   [Fact]
   public void EditorCallsEmptyALayerResizeAndTellFreeSpace()
   {
-    Play();
+    Play(1);
     Field field = GameManager.Instance.field;
     GameCell cell = field.GetCell(1, 1);
     GameObject shovel = cell.Content[0];
