@@ -38,7 +38,7 @@ public class GameManager : MonoBehaviour
 
     int dx = Input.GetKey(KeyCode.RightArrow) ? 1 : Input.GetKey(KeyCode.LeftArrow) ? -1 : 0;
     int dy = dx != 0 ? 0 : Input.GetKey(KeyCode.UpArrow) ? 1 : Input.GetKey(KeyCode.DownArrow) ? -1 : 0;
-    if (dx == dy || player.IsDead || Time.time < nextStepTime) { return; }
+    if (dx == 0 && dy == 0 || player.IsDead || Time.time < nextStepTime) { return; }
 
     int x = player.X + dx;
     int y = player.Y + dy;

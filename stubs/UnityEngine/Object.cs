@@ -81,7 +81,11 @@ namespace UnityEngine
     internal void Wake()
     {
       if (!activeInHierarchy || Root.prefab) { return; }
-      foreach (var behaviour in components.OfType<MonoBehaviour>().ToList()) { behaviour.Call("Awake", ref behaviour.awoken); }
+      foreach (var behaviour in components.OfType<MonoBehaviour>().Where(b => !b.awoken).ToList())
+      {
+        behaviour.awoken = true;
+        behaviour.Call("Awake");
+      }
       foreach (var child in transform.children.ToList()) { child.gameObject.Wake(); }
     }
 
@@ -176,10 +180,8 @@ namespace UnityEngine
     internal bool awoken, started;
     List<IEnumerator> coroutines = new List<IEnumerator>();
 
-    internal void Call(string method, ref bool done)
+    internal void Call(string method)
     {
-      if (done) { return; }
-      done = true;
       GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
     }
 
@@ -206,10 +208,13 @@ namespace UnityEngine
     internal void Frame(bool update)
     {
       if (destroyed || !gameObject.activeInHierarchy) { return; }
-      if (!update) { Call("Start", ref started); return; }
-      if (!started) { return; }
-      bool again = false;
-      Call("Update", ref again);
+      if (!update && !started)
+      {
+        started = true;
+        Call("Start");
+      }
+      if (!update || !started) { return; }
+      Call("Update");
       coroutines.ToList().ForEach(c => { if (!c.MoveNext()) { coroutines.Remove(c); } });
     }
   }
