@@ -40,7 +40,7 @@ public static class Host
   // Makes the prefabs once, then loads scene 0.
   public static void Start()
   {
-    if (Resources.Load<GameObject>("Music") == null) { MakePrefabs(); }
+    if (Load("Music") == null) { MakePrefabs(); }
     Application.buildScene = Build;
     Application.levelCount = levels.Length + 1;
     Application.hasQuit = false;
@@ -172,7 +172,7 @@ public static class Host
     obj.SetActive(false);
     var menu = obj.AddComponent<SplashMenu>();
     obj.AddComponent<AudioSource>().Play();
-    menu.musicPrefab = Resources.Load<GameObject>("Music").GetComponent<MusicPlayer>();
+    menu.musicPrefab = Load("Music").GetComponent<MusicPlayer>();
     menu.startButton = MenuButton("start", menu.StartGame);
     menu.continueButton = MenuButton("continue", menu.Continue);
     MenuButton("quit", menu.Quit);

@@ -20,6 +20,11 @@ public class LevelTests
 
   public static Player Player { get { return GameManager.Instance.player; } }
 
+  static int TrailSprites()
+  {
+    return UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.gameObject.name.StartsWith("Trail"));
+  }
+
   [Fact]
   public void LevelLoadsItsCellsBordersAndDiggables()
   {
@@ -56,10 +61,10 @@ public class LevelTests
   {
     string atPickaxe = Play(1, "right", "right", "right", "down");
     string beforeBeer = Host.Type("right");
-    int trail = UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.gameObject.name.StartsWith("Trail"));
+    int trail = TrailSprites();
     Host.Type("right");
     Assert.Equal(beforeBeer, Host.Type("undo"));
-    Assert.Equal(trail, UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.gameObject.name.StartsWith("Trail")));
+    Assert.Equal(trail, TrailSprites());
     Assert.Equal(atPickaxe, Host.Type("left"));
     Assert.Contains("#@VSSR.E#\n####P.B##\n", Host.Type("reset"));
     Assert.False(Player.CanUndo());
