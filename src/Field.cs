@@ -141,7 +141,7 @@ public class Field : MonoBehaviour
                 int intCorner = -1;
                 int intSide = -1;
 
-                int neibourgs = 0;
+                int neighbours = 0;
                 List<int> xs = new List<int>(8);
                 List<int> ys = new List<int>(8);
 
@@ -157,7 +157,7 @@ public class Field : MonoBehaviour
                         {
                             xs.Add(i);
                             ys.Add(j);
-                            neibourgs++;
+                            neighbours++;
 
                             if (i > x && j < y) { intCorner = 0; intCorners.Add(intCorner); }
                             else if (i < x && j < y) { intCorner = 3; intCorners.Add(intCorner); }
@@ -204,25 +204,25 @@ public class Field : MonoBehaviour
                     }
                 }
 
-                if (newCell == null && neibourgs == 1 && intCorner >= 0)
+                if (newCell == null && neighbours == 1 && intCorner >= 0)
                 {
                     newCell = (GameObject)Instantiate(borderPrefabs.externalCorner, position, Quaternion.Euler(0, 0, intCorner * 90));
                 }
 
-                if (newCell == null && 1 <= neibourgs && neibourgs <= 3)
+                if (newCell == null && 1 <= neighbours && neighbours <= 3)
                 {
 
-                    if (neibourgs > 1 && xesCount == 1)
+                    if (neighbours > 1 && xesCount == 1)
                     {
                         if (xs[0] > x) { newCell = (GameObject)Instantiate(borderPrefabs.side, position, Quaternion.Euler(0, 0, 90)); }
                         else if (xs[0] < x) { newCell = (GameObject)Instantiate(borderPrefabs.side, position, Quaternion.Euler(0, 0, 270)); }
                     }
-                    else if (neibourgs > 1 && yesCount == 1)
+                    else if (neighbours > 1 && yesCount == 1)
                     {
                         if (ys[0] > y) { newCell = (GameObject)Instantiate(borderPrefabs.side, position, Quaternion.Euler(0, 0, 180)); }
                         else if (ys[0] < y) { newCell = (GameObject)Instantiate(borderPrefabs.side, position, Quaternion.Euler(0, 0, 0)); }
                     }
-                    else if (neibourgs == 1 && intSide >= 0)
+                    else if (neighbours == 1 && intSide >= 0)
                     {
                         newCell = (GameObject)Instantiate(borderPrefabs.side, position, Quaternion.Euler(0, 0, intSide * 90));
                     }
@@ -251,7 +251,7 @@ public class Field : MonoBehaviour
                     if (intSides[0] == 2 && intCorners.Contains(3)) { Instantiate(borderPrefabs.internalCorner, position, Quaternion.Euler(0, 0, 180)); }
                 }
 
-                if (newCell == null && 2 <= neibourgs && neibourgs <= 5 && intSides.Count == 2)
+                if (newCell == null && 2 <= neighbours && neighbours <= 5 && intSides.Count == 2)
                 {
                     if (intSides[0] == 0 && intSides[1] == 1) { Instantiate(borderPrefabs.internalCorner, position, Quaternion.Euler(0, 0, 0)); }
                     if (intSides[0] == 2 && intSides[1] == 1) { Instantiate(borderPrefabs.internalCorner, position, Quaternion.Euler(0, 0, 90)); }
