@@ -314,7 +314,7 @@ public class Field : MonoBehaviour
 
     public GameCell GetCell(int x, int y)
     {
-        return (cells[x, y]);
+        return cells[x, y];
     }
 
     public bool HasContent(int x, int y)
@@ -382,8 +382,7 @@ public class Field : MonoBehaviour
 
     public void SetCellTracked(int x, int y, CellState newState)
     {
-        CellVersion version;
-        version = new CellVersion { cell = cells[x,y], state = cells[x,y].state };
+        CellVersion version = new CellVersion { cell = cells[x,y], state = cells[x,y].state };
 
         currentStepHistory.Push(version);
 

@@ -42,8 +42,7 @@ public class GameCell : MonoBehaviour
             Debug.LogError("Cannot load resource " + type);
             return null;
         }
-        GameObject newContent = (GameObject)Instantiate(obj);
-        return newContent;
+        return Instantiate(obj);
     }
 
     public GameObject EditorSet(int layer, ItemType type, GameObject newContent)

@@ -123,7 +123,7 @@ public class Player : MonoBehaviour
   private void EnsurePosition()
   {
     StopAllCoroutines();
-    transform.position = new UnityEngine.Vector3(state.x, state.y);
+    transform.position = new Vector3(state.x, state.y);
   }
 
 
